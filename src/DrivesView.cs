@@ -265,7 +265,7 @@ namespace FileExplorer
 
             currentPathList = new ArrayList();
             Info info;
-            FileInfo fi;
+            System.IO.FileInfo fi;
             DirectoryInfo di;
 
             foreach (string entry in allEntries)
@@ -276,7 +276,7 @@ namespace FileExplorer
                 // anything that was removed between listing and checking.
                 if (File.Exists(entry))
                 {
-                    fi = new FileInfo(entry);
+                    fi = new System.IO.FileInfo(entry);
                     info.IsFile = true;
                     info.File.Name = GetFilename(entry);
                     // For files, Path stores the containing folder. For folders, Path stores the
@@ -1721,7 +1721,7 @@ namespace FileExplorer
             {
                 if (File.Exists(entry))
                 {
-                    FileInfo fileInfo = new FileInfo(entry);
+                    System.IO.FileInfo fileInfo = new System.IO.FileInfo(entry);
 
                     // Files already in the requested state are skipped, which avoids rewriting
                     // their attributes and updating the progress text.
@@ -1875,7 +1875,7 @@ namespace FileExplorer
             {
                 if (File.Exists(entry))
                 {
-                    FileInfo fileInfo = new FileInfo(entry);
+                    System.IO.FileInfo fileInfo = new System.IO.FileInfo(entry);
 
                     // Files already having the requested read-only state are left untouched.
                     if (IsReadOnlyAttribute(fileInfo.Attributes) != readOnly)
@@ -2733,7 +2733,7 @@ namespace FileExplorer
                             // They must already be lowercase to match.
                             if (textfile.Equals(extension))
                             {
-                                FileExplorer.Preview.TextPreview view = (FileExplorer.Preview.TextPreview)GUIWindowManager.GetWindow(Constants.WindowIDs.TEXTVIEWER);
+                                global::FileExplorer.Preview.TextPreview view = (global::FileExplorer.Preview.TextPreview)GUIWindowManager.GetWindow(Constants.WindowIDs.TEXTVIEWER);
                                 // If the file cannot be loaded, the viewer is not opened at all.
                                 if (!view.LoadTextFile(CombinePathAndFilename(info.File.Path, info.File.Name)))
                                     return;
@@ -2755,7 +2755,7 @@ namespace FileExplorer
 
                         if (dlgYesNo.IsConfirmed)
                         {
-                            FileExplorer.Preview.TextPreview view = (FileExplorer.Preview.TextPreview)GUIWindowManager.GetWindow(Constants.WindowIDs.TEXTVIEWER);
+                            global::FileExplorer.Preview.TextPreview view = (global::FileExplorer.Preview.TextPreview)GUIWindowManager.GetWindow(Constants.WindowIDs.TEXTVIEWER);
                             view.LoadTextFile(CombinePathAndFilename(info.File.Path, info.File.Name));
                             view.DoModal(winId);
                         }

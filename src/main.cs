@@ -4,6 +4,7 @@ using MediaPortal.Configuration;
 using MediaPortal.Player;
 using MediaPortal.Playlists;
 using MediaPortal.GUI.Library;
+using Action = MediaPortal.GUI.Library.Action;
 
 using Microsoft.Win32.SafeHandles;
 using Cornerstone.Database;
@@ -61,6 +62,14 @@ namespace FileExplorer
 		public bool SystemFile;
 		public bool Encrypted;
 		public bool Compressed;
+	}
+
+	public struct Info
+	{
+		public bool IsFile;
+		public bool IsPath;
+		public FileInfo File;
+		public PathInfo Path;
 	}
 	/// <summary>
 	/// Keys for localized strings; the order of the members sets their numeric values, so new
@@ -211,6 +220,7 @@ namespace FileExplorer
 		EmptyRecycleBin,
 		Confirm,
 		UnableToEmptyRecycleBin,
+		BrowseNetwork,
 	}
 
 	public class FileExplorer : GUIWindow
