@@ -932,12 +932,15 @@ namespace FileExplorer
 
                 if (!dlgYesNo.IsConfirmed)
                     return;
+                else
+                {
+                    // File.Move does not overwrite: first remove the existing file, as CopySingleFile does
+                    Microsoft.VisualBasic.FileIO.FileSystem.DeleteFile(dest, UIOption.OnlyErrorDialogs, RecycleOption.SendToRecycleBin);
+                }
             }
 
             try
             {
-                // File.Move does not overwrite, so if the target exists, this throws and the error
-                // is shown even after the user agreed to overwrite.
                 File.Move(src, dest);
             }
             catch (Exception ex)
@@ -3131,10 +3134,10 @@ namespace FileExplorer
                             // Each entry's extension is turned into the "*.ext" form so it can be
                             // compared with the filter. For example, "song.mp3" gives "*.mp3", and
                             // a file with no extension gives "*", which matches no filter. The
-                            // comparison is case-sensitive.
+                            // comparison ignores case, as the other branch and OnClick do.
                             string temp = "*" + GetFileExtension(GetFilename(entry));
 
-                            if (temp.Equals(filter))
+                            if (temp.ToLower().Equals(filter.ToLower()))
                                 lstFiles.Add(entry);
                         }
                         else
@@ -3150,8 +3153,8 @@ namespace FileExplorer
                 try
                 {
                     // With no recursion, Directory.GetFiles applies the wildcard filter itself.
-                    // Its matching is case-insensitive, unlike the string comparison used in the
-                    // recursive branch.
+                    // On Windows its matching is case-insensitive, like the string comparison used
+                    // in the recursive branch.
                     allEntries = Directory.GetFiles(path, filter);
                 }
                 catch { }
