@@ -1,0 +1,113 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+
+/// <summary>
+/// Runs the example host, as the README starts it, on folders of its own: the config folder, the
+/// two panes' default folders and the two playlist folders.
+/// </summary>
+public class Explorer
+{
+    public readonly string Root, Left, Right, Music, Movies;
+    readonly StringBuilder output = new StringBuilder();
+    Process host;
+
+    public Explorer(string settings = "")
+    {
+        Root = Path.Combine(Path.GetTempPath(), "fe-" + Guid.NewGuid().ToString("N"));
+        Left = Folder("left");
+        Right = Folder("right");
+        Music = Folder("music");
+        Movies = Folder("movies");
+        File.WriteAllText(Path.Combine(Folder("cfg"), "MediaPortal.xml"), "<profile><section name=\"music\"><entry name=\"playlists\">" + Music
+            + "</entry></section><section name=\"movies\"><entry name=\"playlists\">" + Movies + "</entry></section></profile>");
+        File.WriteAllText(Path.Combine(Root, "cfg", "File Explorer.xml"), "<profile><section name=\"explorer\"><entry name=\"DefaultFolderLeft\">" + Left
+            + "</entry><entry name=\"DefaultFolderRight\">" + Right + "</entry>" + settings + "</section></profile>");
+    }
+
+    public string Folder(string name)
+    {
+        return Directory.CreateDirectory(Path.Combine(Root, name)).FullName;
+    }
+
+    public string Write(string name, string text = "x")
+    {
+        File.WriteAllText(Path.Combine(Root, name), text);
+        return Path.Combine(Root, name);
+    }
+
+    /// <summary>
+    /// The "down" presses that select an entry of the left pane: ".." first, then the folders,
+    /// then the files, each in the order the folder lists them.
+    /// </summary>
+    public string Down(string name)
+    {
+        string[] entries = Directory.GetFileSystemEntries(Left);
+        string[] shown = entries.Where(Directory.Exists).Concat(entries.Where(File.Exists)).Select(Path.GetFileName).ToArray();
+        return string.Join("\n", Enumerable.Repeat("down", Array.IndexOf(shown, name) + 1).ToArray());
+    }
+
+    public void Start()
+    {
+        output.Clear();
+        // the log goes to the same pipe, so that it stands in order with the rest
+        ProcessStartInfo start = new ProcessStartInfo("sh", "-c 'exec mono Host.exe \"" + Path.Combine(Root, "cfg") + "\" 2>&1'");
+        start.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
+        start.UseShellExecute = false;
+        start.RedirectStandardInput = start.RedirectStandardOutput = true;
+        start.EnvironmentVariables["MONO_IOMAP"] = "all";
+        host = Process.Start(start);
+        host.OutputDataReceived += (sender, e) => { lock (output) output.Append(e.Data).Append('\n'); };
+        host.BeginOutputReadLine();
+    }
+
+    public void Type(params string[] commands)
+    {
+        foreach (string command in commands)
+            host.StandardInput.WriteLine(command);
+        host.StandardInput.Flush();
+    }
+
+    /// <summary>
+    /// Waits until the host has printed the text, as often as given.
+    /// </summary>
+    public void WaitFor(string text, int times = 1)
+    {
+        for (int i = 0; i < 300 && Output.Split(new[] { text }, StringSplitOptions.None).Length <= times; i++)
+            Thread.Sleep(100);
+    }
+
+    public string Output
+    {
+        get { lock (output) return output.ToString(); }
+    }
+
+    public string Quit()
+    {
+        Type("quit");
+        host.StandardInput.Close();
+        host.WaitForExit();
+        return Output;
+    }
+
+    /// <summary>
+    /// Starts the host, types the commands and the dialog answers, and returns all it printed.
+    /// </summary>
+    public string Run(params string[] commands)
+    {
+        Start();
+        Type(commands);
+        return Quit();
+    }
+
+    /// <summary>
+    /// What the host printed of the main window after the last command.
+    /// </summary>
+    public static string Last(string output)
+    {
+        return output.Substring(output.LastIndexOf("[window 7860]"));
+    }
+}
