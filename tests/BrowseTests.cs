@@ -52,12 +52,8 @@ public class BrowseTests
     {
         Explorer fe = new Explorer();
         fe.Folder("left/gone");
-        fe.Start();
-        fe.WaitFor("[window 7860]");
-        Directory.Delete(Path.Combine(fe.Left, "gone"));
 
-        fe.Type("down", "ok", "");
-        string output = fe.Quit();
+        string output = fe.RunAfter(() => Directory.Delete(Path.Combine(fe.Left, "gone")), "down", "ok", "");
 
         Assert.Contains("[An error occurred]\n  Error:\n  Could not find a part of the path", output);
         Assert.Contains("label 9: " + fe.Left + "\n", Explorer.Last(output));
@@ -111,12 +107,8 @@ public class BrowseTests
     {
         Explorer fe = new Explorer();
         fe.Write("left/notes.txt");
-        fe.Start();
-        fe.WaitFor("[window 7860]");
-        File.Delete(Path.Combine(fe.Left, "notes.txt"));
 
-        fe.Type("down", "ok", "");
-        string output = fe.Quit();
+        string output = fe.RunAfter(() => File.Delete(Path.Combine(fe.Left, "notes.txt")), "down", "ok", "");
 
         Assert.Contains("[An error occurred]\n  Unable to read\n  the file.", output);
         Assert.DoesNotContain("[window 7862]", output);

@@ -12,8 +12,6 @@ using System.Threading;
 public class Explorer
 {
     public readonly string Root, Left, Right, Music, Movies;
-    readonly StringBuilder output = new StringBuilder();
-    Process host;
 
     public Explorer(string settings = "")
     {
@@ -50,57 +48,45 @@ public class Explorer
         return string.Join("\n", Enumerable.Repeat("down", Array.IndexOf(shown, name) + 1).ToArray());
     }
 
-    public void Start()
+    /// <summary>
+    /// Starts the host, types the commands and the dialog answers, and returns all it printed.
+    /// </summary>
+    public string Run(params string[] commands)
     {
-        output.Clear();
+        return RunAfter(null, commands);
+    }
+
+    /// <summary>
+    /// The same, with a change made behind the host's back once it shows the window.
+    /// </summary>
+    public string RunAfter(Action change, params string[] commands)
+    {
         // the log goes to the same pipe, so that it stands in order with the rest
         ProcessStartInfo start = new ProcessStartInfo("sh", "-c 'exec mono Host.exe \"" + Path.Combine(Root, "cfg") + "\" 2>&1'");
         start.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
         start.UseShellExecute = false;
         start.RedirectStandardInput = start.RedirectStandardOutput = true;
         start.EnvironmentVariables["MONO_IOMAP"] = "all";
-        host = Process.Start(start);
+        StringBuilder output = new StringBuilder();
+        Process host = Process.Start(start);
         host.OutputDataReceived += (sender, e) => { lock (output) output.Append(e.Data).Append('\n'); };
         host.BeginOutputReadLine();
-    }
-
-    public void Type(params string[] commands)
-    {
+        if (change != null)
+        {
+            string shown = "";
+            for (int i = 0; i < 300 && !shown.Contains("[window 7860]"); i++)
+            {
+                Thread.Sleep(100);
+                lock (output) shown = output.ToString();
+            }
+            change();
+        }
         foreach (string command in commands)
             host.StandardInput.WriteLine(command);
-        host.StandardInput.Flush();
-    }
-
-    /// <summary>
-    /// Waits until the host has printed the text, as often as given.
-    /// </summary>
-    public void WaitFor(string text, int times = 1)
-    {
-        for (int i = 0; i < 300 && Output.Split(new[] { text }, StringSplitOptions.None).Length <= times; i++)
-            Thread.Sleep(100);
-    }
-
-    public string Output
-    {
-        get { lock (output) return output.ToString(); }
-    }
-
-    public string Quit()
-    {
-        Type("quit");
+        host.StandardInput.WriteLine("quit");
         host.StandardInput.Close();
         host.WaitForExit();
-        return Output;
-    }
-
-    /// <summary>
-    /// Starts the host, types the commands and the dialog answers, and returns all it printed.
-    /// </summary>
-    public string Run(params string[] commands)
-    {
-        Start();
-        Type(commands);
-        return Quit();
+        return output.ToString();
     }
 
     /// <summary>

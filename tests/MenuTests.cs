@@ -86,11 +86,8 @@ public class MenuTests
 
         Assert.DoesNotContain("[An error occurred]", fe.Run(fe.Down("a.txt"), "o", Compress));
 
-        fe.Start();
-        fe.WaitFor("[window 7860]");
-        File.Delete(Path.Combine(fe.Left, "a.txt"));
-        fe.Type("down", "o", Compress, "");
-        Assert.Contains("[An error occurred]\n  Unable to compress or uncompress\n  the file.", fe.Quit());
+        string output = fe.RunAfter(() => File.Delete(Path.Combine(fe.Left, "a.txt")), "down", "o", Compress, "");
+        Assert.Contains("[An error occurred]\n  Unable to compress or uncompress\n  the file.", output);
     }
 
     [Fact]
