@@ -13,9 +13,18 @@ public class Explorer
 {
     public readonly string Root, Left, Right, Music, Movies;
 
+    // each test's folders go under one folder, emptied when the tests start
+    static readonly string tests = Path.Combine(Path.GetTempPath(), "file-explorer-tests");
+
+    static Explorer()
+    {
+        if (Directory.Exists(tests))
+            Directory.Delete(tests, true);
+    }
+
     public Explorer(string settings = "")
     {
-        Root = Path.Combine(Path.GetTempPath(), "fe-" + Guid.NewGuid().ToString("N"));
+        Root = Path.Combine(tests, Guid.NewGuid().ToString("N"));
         Left = Folder("left");
         Right = Folder("right");
         Music = Folder("music");
