@@ -7,7 +7,7 @@ using Xunit;
 public class MenuTests
 {
     // the menu's entries, counted from 1
-    const string Copy = "3", Move = "4", Delete = "5", Rename = "6", CreateFolder = "7", Compress = "9", HideUnhide = "10", ReadOnly = "11",
+    internal const string Copy = "3", Move = "4", Delete = "5", Rename = "6", CreateFolder = "7", Compress = "9", HideUnhide = "10", ReadOnly = "11",
         AudioPlaylist = "12", VideoPlaylist = "13", AddToAudioPlaylist = "14", AddToVideoPlaylist = "15", SelectAll = "16",
         DisableSelections = "17", SelectionMode = "18", EmptyRecycleBin = "19", TVSeriesImportPath = "20", MovingPicturesImportPath = "21";
 

@@ -13,13 +13,11 @@ using Xunit;
 /// </summary>
 public class RuleTests
 {
-    const string Copy = "3", Move = "4", Delete = "5";
-
     [Fact]
     public void CopyAndMoveOverAnExistingFileAskAndReplaceItOnlyOnYes()
     {
         Explorer fe = new Explorer();
-        foreach (string job in new[] { Copy, Move })
+        foreach (string job in new[] { MenuTests.Copy, MenuTests.Move })
         {
             fe.Write("left/a.txt", "new");
             fe.Write("right/a.txt", "old");
@@ -32,7 +30,7 @@ public class RuleTests
             output = fe.Run(fe.Down("a.txt"), "o", job, "yes", "yes");
             Assert.DoesNotContain("[An error occurred]", output);
             Assert.Equal("new", File.ReadAllText(Path.Combine(fe.Right, "a.txt")));
-            Assert.Equal(job == Copy, File.Exists(Path.Combine(fe.Left, "a.txt")));
+            Assert.Equal(job == MenuTests.Copy, File.Exists(Path.Combine(fe.Left, "a.txt")));
         }
     }
 
@@ -42,11 +40,11 @@ public class RuleTests
         Explorer fe = new Explorer("<entry name=\"DeleteToRecycleBin\">no</entry>");
         string file = fe.Write("left/a.txt");
 
-        string output = fe.Run(fe.Down("a.txt"), "o", Delete, "yes", "no");
+        string output = fe.Run(fe.Down("a.txt"), "o", MenuTests.Delete, "yes", "no");
         Assert.Contains("  the file \"a.txt\"?\n  It will be gone for good, not in the recycle bin!\n", output);
         Assert.True(File.Exists(file));
 
-        fe.Run(fe.Down("a.txt"), "o", Delete, "yes", "yes");
+        fe.Run(fe.Down("a.txt"), "o", MenuTests.Delete, "yes", "yes");
         Assert.False(File.Exists(file));
     }
 
@@ -57,7 +55,7 @@ public class RuleTests
         fe.Write("left/.hidden");
         string file = fe.Write("left/a.txt");
 
-        string output = Explorer.Last(fe.Run("down", "o", Delete, "yes"));
+        string output = Explorer.Last(fe.Run("down", "o", MenuTests.Delete, "yes"));
         Assert.DoesNotContain(".hidden", output);
         Assert.False(File.Exists(file));
 
@@ -74,7 +72,7 @@ public class RuleTests
     {
         Explorer fe = new Explorer();
         fe.Write("left/a.txt");
-        string output = fe.RunAfter(() => File.Delete(Path.Combine(fe.Left, "a.txt")), "down", "o", Copy, "yes", "");
+        string output = fe.RunAfter(() => File.Delete(Path.Combine(fe.Left, "a.txt")), "down", "o", MenuTests.Copy, "yes", "");
 
         Assert.Contains("[An error occurred]\n  Error:\n  Could not find file", output);
         Assert.False(File.Exists(Path.Combine(fe.Right, "a.txt")));
