@@ -210,6 +210,7 @@ namespace FileExplorer
             // An empty config value keeps the fixed-drive default set above.
             if (tempPath != string.Empty)
             {
+                currentDrive = System.IO.Path.GetPathRoot(tempPath);
                 currentPath = tempPath;
             }
         }
@@ -673,6 +674,7 @@ namespace FileExplorer
             }
 
             dlg.DoModal(GUIWindowManager.ActiveWindow);     // Show dialog   
+            if (dlg.SelectedLabel < 0) return;
 
             string choice = dlg.SelectedLabelText;
 
@@ -692,6 +694,7 @@ namespace FileExplorer
             }
 
             dlg.DoModal(GUIWindowManager.ActiveWindow);     // Show dialog   
+            if (dlg.SelectedLabel < 0) return;
 
             // The share root becomes the drive, so ".." is hidden there.
             currentDrive = string.Format(@"\\{0}\{1}", choice, dlg.SelectedLabelText);
@@ -768,12 +771,12 @@ namespace FileExplorer
             }
         }
 
-        private void CopySingleFile(string scr, string dest)
+        private bool CopySingleFile(string scr, string dest)
         {
-            CopySingleFile(scr, dest, false);
+            return CopySingleFile(scr, dest, false);
         }
 
-        private void CopySingleFile(string src, string dest, bool showDlg)
+        private bool CopySingleFile(string src, string dest, bool showDlg)
         {
             // check availablility
             if (File.Exists(dest))
@@ -787,7 +790,7 @@ namespace FileExplorer
                 dlgYesNo.DoModal(GUIWindowManager.ActiveWindow);
 
                 if (!dlgYesNo.IsConfirmed)
-                    return;
+                    return false;
                 else
                 {
                     // first remove existing file, then copy as new one
@@ -810,16 +813,19 @@ namespace FileExplorer
                 File.Copy(src, dest);
                 if (showDlg)
                     dlgOp.Close();
+                return true;
             }
             catch (Exception ex)
             {
                 ExceptionViewer.ShowException(ex);
+                return false;
             }
         }
 
-        private void CopyDirectory(string scr, string dest)
+        private bool CopyDirectory(string scr, string dest)
         {
             String[] allEntries = null;
+            bool complete = true;       // false once a file or folder was not copied
 
             try
             {
@@ -831,6 +837,7 @@ namespace FileExplorer
             catch (Exception ex)
             {
                 ExceptionViewer.ShowException(ex);
+                return false;
             }
 
             foreach (string entry in allEntries)
@@ -841,14 +848,15 @@ namespace FileExplorer
                     // updated for each file.
                     dlgOp.SetToPath(dest);
                     dlgOp.SetCurrentFile(GetFilename(entry));
-                    CopySingleFile(entry, CombinePathAndFilename(dest, GetFilename(entry)));
+                    complete &= CopySingleFile(entry, CombinePathAndFilename(dest, GetFilename(entry)));
                 }
                 else
                 {
                     // Subfolders are copied recursively into a same-named folder under dest.
-                    CopyDirectory(entry, CombinePathAndFilename(dest, GetFilename(entry)));
+                    complete &= CopyDirectory(entry, CombinePathAndFilename(dest, GetFilename(entry)));
                 }
             }
+            return complete;
         }
 
         private void Move()
@@ -966,8 +974,9 @@ namespace FileExplorer
                     return;
             }
 
-            // First check, if the two drives are identical; then the directory can be moved directly
-            if (this.Drive.Equals(secondView.Drive))
+            // First check, if the two drives are identical and the target is new; then the directory
+            // can be moved directly. Into an existing folder it is copied, file by file, as below.
+            if (this.Drive.Equals(secondView.Drive) && !Directory.Exists(dest))
             {
                 // A same-drive move shows "*.*" since no individual files are visited.
                 dlgOp.SetCurrentFile("*.*");
@@ -983,10 +992,10 @@ namespace FileExplorer
             }
             else
             {
-                CopyDirectory(scr, dest);           // copy directory
-                // The source is removed only after CopyDirectory returns. It goes to the recycle
-                // bin rather than being deleted permanently, whatever the trashcan setting is.
-                FileSystem.DeleteDirectory(scr, UIOption.OnlyErrorDialogs, RecycleOption.SendToRecycleBin);  // remove existing
+                // The source is removed only when CopyDirectory copied all of it. It goes to the
+                // recycle bin rather than being deleted permanently, whatever the trashcan setting is.
+                if (CopyDirectory(scr, dest))           // copy directory
+                    FileSystem.DeleteDirectory(scr, UIOption.OnlyErrorDialogs, RecycleOption.SendToRecycleBin);  // remove existing
             }
         }
 
@@ -1294,7 +1303,9 @@ namespace FileExplorer
                     {
                         // Directories in a selection also toggle from their own cached flag, with
                         // all their contents following that direction.
+                        ShowDialogOperation(i.Path.Encrypted ? GUIDialogOperation.DialogType.DECRYPT : GUIDialogOperation.DialogType.ENCRYPT);
                         EncryptDecryptDirectory(i.Path.Path, !i.Path.Encrypted);
+                        dlgOp.Close();
                     }
                     else
                     {
@@ -2542,7 +2553,7 @@ namespace FileExplorer
                 DeviceManager.StopMonitor();
                 WindowPlugins.GUITVSeries.DBImportPath import = new WindowPlugins.GUITVSeries.DBImportPath();
                 ((DBTable)import)["enabled"] = "1";
-                ((DBTable)import)["ID"] = paths.Length;
+                ((DBTable)import)["ID"] = paths.Select(p => int.Parse(((DBTable)p)["ID"].ToString()) + 1).DefaultIfEmpty(0).Max();
                 ((DBTable)import)["Path"] = info.Path;
                 ((DBTable)import).Commit();
 

@@ -23,6 +23,13 @@ public class MenuTests
         Assert.Equal("hello", File.ReadAllText(Path.Combine(fe.Right, "sub", "deep", "a.txt")));
         Assert.Contains("[window 7861]\nlabel 2: Copy\nlabel 3: \nlabel 4: File: a.txt\nlabel 5: \nlabel 6: To: " + fe.Right + "\\sub\\deep\n", output);
         Assert.Contains("list 4:\n >  ..\n    sub\n", Explorer.Last(output));
+
+        // a target that can't be made is reported, and the copy stops there
+        fe.Write("right/taken");
+        fe.Folder("left/taken");
+        output = fe.Run(fe.Down("taken"), "o", Copy, "yes", "");
+        Assert.Contains("[An error occurred]", output);
+        Assert.DoesNotContain("Exception", output);
     }
 
     [Fact]
@@ -35,6 +42,22 @@ public class MenuTests
 
         Assert.False(File.Exists(Path.Combine(fe.Left, "a.txt")));
         Assert.Equal("hello", File.ReadAllText(Path.Combine(fe.Right, "a.txt")));
+
+        // a folder onto one of the same name: its files join the other folder's, and the source
+        // goes only when each of them was copied
+        fe.Folder("left/sub");
+        fe.Folder("right/sub");
+        fe.Write("left/sub/b.txt", "new");
+        fe.Write("left/sub/c.txt", "new");
+        fe.Write("right/sub/c.txt", "old");
+        fe.Run(fe.Down("sub"), "o", Move, "yes", "yes", "no");
+        Assert.Equal("new", File.ReadAllText(Path.Combine(fe.Right, "sub", "b.txt")));
+        Assert.Equal("old", File.ReadAllText(Path.Combine(fe.Right, "sub", "c.txt")));
+        Assert.True(File.Exists(Path.Combine(fe.Left, "sub", "c.txt")));
+
+        fe.Run(fe.Down("sub"), "o", Move, "yes", "yes", "yes", "yes");
+        Assert.Equal("new", File.ReadAllText(Path.Combine(fe.Right, "sub", "c.txt")));
+        Assert.False(Directory.Exists(Path.Combine(fe.Left, "sub")));
     }
 
     [Fact]
