@@ -109,14 +109,14 @@ namespace FileExplorer
             /// shown there.
             /// </summary>
             public const int SelectDrive = 0;           // 1307
-            public const int BrowseNetwrok = 1;         // 1308
+            public const int BrowseNetwork = 1;         // 1308
             public const int Copy = 2;                  // 115
             public const int Move = 3;                  // 116
             public const int Delete = 4;                // 117
             public const int Rename = 5;                // 118
             public const int CreateDirectory = 6;       // 119
             public const int EncryptDecrypt = 7;        // 120
-            public const int CompressUncomopress = 8;   // 121
+            public const int CompressUncompress = 8;    // 121
             public const int HideUnhide = 9;            // 122
             public const int ReadOnlyFlag = 10;         // 123
             public const int AudioPlaylist = 11;        // 124
@@ -493,7 +493,7 @@ namespace FileExplorer
                     }
                     break;
 
-                case MenuIDs.BrowseNetwrok:
+                case MenuIDs.BrowseNetwork:
                     {
                         BrowseNetwork();
                     }
@@ -535,7 +535,7 @@ namespace FileExplorer
                     }
                     break;
 
-                case MenuIDs.CompressUncomopress:
+                case MenuIDs.CompressUncompress:
                     {
                         CompressUncompress();
                     }
@@ -771,9 +771,9 @@ namespace FileExplorer
             }
         }
 
-        private bool CopySingleFile(string scr, string dest)
+        private bool CopySingleFile(string src, string dest)
         {
-            return CopySingleFile(scr, dest, false);
+            return CopySingleFile(src, dest, false);
         }
 
         private bool CopySingleFile(string src, string dest, bool showDlg)
@@ -822,7 +822,7 @@ namespace FileExplorer
             }
         }
 
-        private bool CopyDirectory(string scr, string dest)
+        private bool CopyDirectory(string src, string dest)
         {
             String[] allEntries = null;
             bool complete = true;       // false once a file or folder was not copied
@@ -832,7 +832,7 @@ namespace FileExplorer
                 // The target folder is created before listing the source. This is what makes empty
                 // folders appear in the copy too.
                 Directory.CreateDirectory(dest);
-                allEntries = Directory.GetFileSystemEntries(scr);
+                allEntries = Directory.GetFileSystemEntries(src);
             }
             catch (Exception ex)
             {
@@ -957,7 +957,7 @@ namespace FileExplorer
             }
         }
 
-        private void MoveDirectory(string scr, string dest)
+        private void MoveDirectory(string src, string dest)
         {
             // check availablility 
             if (Directory.Exists(dest))
@@ -983,7 +983,7 @@ namespace FileExplorer
                 dlgOp.SetToPath(dest);
                 try
                 {
-                    Directory.Move(scr, dest);
+                    Directory.Move(src, dest);
                 }
                 catch (Exception ex)
                 {
@@ -994,8 +994,8 @@ namespace FileExplorer
             {
                 // The source is removed only when CopyDirectory copied all of it. It goes to the
                 // recycle bin rather than being deleted permanently, whatever the trashcan setting is.
-                if (CopyDirectory(scr, dest))           // copy directory
-                    FileSystem.DeleteDirectory(scr, UIOption.OnlyErrorDialogs, RecycleOption.SendToRecycleBin);  // remove existing
+                if (CopyDirectory(src, dest))           // copy directory
+                    FileSystem.DeleteDirectory(src, UIOption.OnlyErrorDialogs, RecycleOption.SendToRecycleBin);  // remove existing
             }
         }
 
@@ -1643,7 +1643,7 @@ namespace FileExplorer
                     {
                         // The file's cached system and read-only flags are passed back in, so only
                         // the hidden bit changes. Any other attribute the file had is replaced.
-                        SetFileAttributes(CombinePathAndFilename(i.File.Path, i.File.Name), CreateFileAtributes2(hidden, i.File.SystemFile, i.File.ReadOnly));
+                        SetFileAttributes(CombinePathAndFilename(i.File.Path, i.File.Name), CreateWin32FileAttributes(hidden, i.File.SystemFile, i.File.ReadOnly));
                     }
                     else
                     {
@@ -1669,7 +1669,7 @@ namespace FileExplorer
                         {
                             // The file path is sanitised before combining so that a stored path
                             // ending in a separator does not produce a doubled separator.
-                            SetFileAttributes(CombinePathAndFilename(SanitizePath(info.File.Path), info.File.Name), CreateFileAtributes2(!info.File.Hidden, info.File.SystemFile, info.File.ReadOnly));
+                            SetFileAttributes(CombinePathAndFilename(SanitizePath(info.File.Path), info.File.Name), CreateWin32FileAttributes(!info.File.Hidden, info.File.SystemFile, info.File.ReadOnly));
                             Update();
                             return;
                         }
@@ -1710,7 +1710,7 @@ namespace FileExplorer
                             {
                                 // Declining the recursive change still toggles the hidden flag of
                                 // the folder itself.
-                                SetFileAttributes(selectedItem.Path, CreateFileAtributes2(!info.Path.Hidden, info.Path.SystemFile, info.Path.ReadOnly));
+                                SetFileAttributes(selectedItem.Path, CreateWin32FileAttributes(!info.Path.Hidden, info.Path.SystemFile, info.Path.ReadOnly));
                             }
 
                             Update();
@@ -1728,7 +1728,7 @@ namespace FileExplorer
             bool systemfile = IsSystemAttribute(dirInfo.Attributes);
             bool readOnly = IsReadOnlyAttribute(dirInfo.Attributes);
 
-            SetFileAttributes(path, CreateFileAtributes2(hidden, systemfile, readOnly));
+            SetFileAttributes(path, CreateWin32FileAttributes(hidden, systemfile, readOnly));
 
             String[] allEntries = Directory.GetFileSystemEntries(path);
             foreach (string entry in allEntries)
@@ -1747,7 +1747,7 @@ namespace FileExplorer
                         systemfile = IsSystemAttribute(fileInfo.Attributes);
                         readOnly = IsReadOnlyAttribute(fileInfo.Attributes);
 
-                        SetFileAttributes(entry, CreateFileAtributes2(hidden, systemfile, readOnly));
+                        SetFileAttributes(entry, CreateWin32FileAttributes(hidden, systemfile, readOnly));
                     }
                 }
                 else
@@ -1799,7 +1799,7 @@ namespace FileExplorer
                     {
                         // Selected files keep their cached hidden and system flags, and only the
                         // read-only bit is forced to the chosen value.
-                        SetFileAttributes(CombinePathAndFilename(i.File.Path, i.File.Name), CreateFileAtributes2(i.File.Hidden, i.File.SystemFile, readOnly));
+                        SetFileAttributes(CombinePathAndFilename(i.File.Path, i.File.Name), CreateWin32FileAttributes(i.File.Hidden, i.File.SystemFile, readOnly));
                     }
                     else
                     {
@@ -1823,7 +1823,7 @@ namespace FileExplorer
                         Info info = (Info)o;
                         if (info.IsFile && info.File.Name.Equals(selectedItem.Label))
                         {
-                            SetFileAttributes(CombinePathAndFilename(SanitizePath(info.File.Path), info.File.Name), CreateFileAtributes2(info.File.Hidden, info.File.SystemFile, !info.File.ReadOnly));
+                            SetFileAttributes(CombinePathAndFilename(SanitizePath(info.File.Path), info.File.Name), CreateWin32FileAttributes(info.File.Hidden, info.File.SystemFile, !info.File.ReadOnly));
                             Update();
                             return;
                         }
@@ -1864,7 +1864,7 @@ namespace FileExplorer
                             {
                                 // Declining the recursive change still flips the folder's own
                                 // read-only flag.
-                                SetFileAttributes(selectedItem.Path, CreateFileAtributes2(info.Path.Hidden, info.Path.SystemFile, !info.Path.ReadOnly));
+                                SetFileAttributes(selectedItem.Path, CreateWin32FileAttributes(info.Path.Hidden, info.Path.SystemFile, !info.Path.ReadOnly));
                             }
 
                             Update();
@@ -1882,7 +1882,7 @@ namespace FileExplorer
             // read-only bit.
             bool hidden = IsHiddenAttribute(dirInfo.Attributes);
 
-            SetFileAttributes(path, CreateFileAtributes2(hidden, systemfile, readOnly));
+            SetFileAttributes(path, CreateWin32FileAttributes(hidden, systemfile, readOnly));
 
             String[] allEntries = Directory.GetFileSystemEntries(path);
             foreach (string entry in allEntries)
@@ -1900,7 +1900,7 @@ namespace FileExplorer
                         systemfile = IsSystemAttribute(fileInfo.Attributes);
                         hidden = IsHiddenAttribute(fileInfo.Attributes);
 
-                        SetFileAttributes(entry, CreateFileAtributes2(hidden, systemfile, readOnly));
+                        SetFileAttributes(entry, CreateWin32FileAttributes(hidden, systemfile, readOnly));
                     }
                 }
                 else
@@ -2968,10 +2968,10 @@ namespace FileExplorer
         /// <param name="systemfile">value to set systemfile attribute</param>
         /// <param name="readOnly">value to set readonly attribute</param>
         /// <returns>FileAttributes</returns>
-        private FileAttributes CreateFileAtributes(bool hidden, bool compressed, bool systemfile, bool readOnly)
+        private FileAttributes CreateFileAttributes(bool hidden, bool compressed, bool systemfile, bool readOnly)
         {
-            // The same rule applies as in CreateFileAtributes2: Normal is used only when no other
-            // flag is requested.
+            // The same rule applies as in CreateWin32FileAttributes: Normal is used only when no
+            // other flag is requested.
             FileAttributes a = 0;
 
             if (hidden == false && compressed == false && systemfile == false && readOnly == false)
@@ -2995,7 +2995,7 @@ namespace FileExplorer
         /// <param name="systemfile">value to set systemfile attribute</param>
         /// <param name="readOnly">value to set readonly attribute</param>
         /// <returns>uint values</returns>
-        private uint CreateFileAtributes2(bool hidden, bool systemfile, bool readOnly)
+        private uint CreateWin32FileAttributes(bool hidden, bool systemfile, bool readOnly)
         {
             // The result is handed straight to SetFileAttributes. It replaces the whole attribute
             // set, so any flag not passed in here, such as archive, is dropped from the item.

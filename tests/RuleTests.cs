@@ -122,9 +122,9 @@ public class RuleTests
     [Fact]
     public void SetFileAttributesGetsNormalAloneOrTheChosenBits()
     {
-        Assert.Equal(0x80u, Call("CreateFileAtributes2", false, false, false));
-        Assert.Equal(0x03u, Call("CreateFileAtributes2", true, false, true));
-        Assert.Equal(0x04u, Call("CreateFileAtributes2", false, true, false));
-        Assert.Equal(0x01u, Call("CreateFileAtributes2", false, false, true));
+        Assert.Equal(0x80u, Call("CreateWin32FileAttributes", false, false, false));
+        Assert.Equal(0x03u, Call("CreateWin32FileAttributes", true, false, true));
+        Assert.Equal(0x04u, Call("CreateWin32FileAttributes", false, true, false));
+        Assert.Equal(0x01u, Call("CreateWin32FileAttributes", false, false, true));
     }
 }
