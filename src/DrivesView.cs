@@ -1032,30 +1032,30 @@ namespace FileExplorer
                 // path selected
                 if (selectedItem.IsFolder)
                 {
-                    GUIDialogYesNo dlgYesNo1 = (GUIDialogYesNo)GUIWindowManager.GetWindow((int)GUIWindow.Window.WINDOW_DIALOG_YES_NO);
-                    dlgYesNo1.Reset();
-                    dlgYesNo1.SetHeading(Constants.Operation.DELETEDIR);             // *** Delete directory ***
-                    dlgYesNo1.SetLine(1, Constants.Operation.WANTDELETE);
-                    dlgYesNo1.SetLine(2, LowercaseFirst(Constants.Operation.THEDIR) + "\"" + selectedItem.Label + "\"?");                // delete
-                    dlgYesNo1.SetLine(3, " ");
-                    dlgYesNo1.DoModal(GUIWindowManager.ActiveWindow);
+                    GUIDialogYesNo dlgYesNo = (GUIDialogYesNo)GUIWindowManager.GetWindow((int)GUIWindow.Window.WINDOW_DIALOG_YES_NO);
+                    dlgYesNo.Reset();
+                    dlgYesNo.SetHeading(Constants.Operation.DELETEDIR);             // *** Delete directory ***
+                    dlgYesNo.SetLine(1, Constants.Operation.WANTDELETE);
+                    dlgYesNo.SetLine(2, LowercaseFirst(Constants.Operation.THEDIR) + "\"" + selectedItem.Label + "\"?");                // delete
+                    dlgYesNo.SetLine(3, " ");
+                    dlgYesNo.DoModal(GUIWindowManager.ActiveWindow);
 
                     bool delete;
 
-                    delete = dlgYesNo1.IsConfirmed;
+                    delete = dlgYesNo.IsConfirmed;
 
                     // Permanent deletion (no recycle bin) asks a second time, with an extra
                     // warning line, before anything is removed.
                     if (delete && !DeleteFilesToTrashcan)
                     {
-                        dlgYesNo1 = (GUIDialogYesNo)GUIWindowManager.GetWindow((int)GUIWindow.Window.WINDOW_DIALOG_YES_NO);
-                        dlgYesNo1.Reset();
-                        dlgYesNo1.SetHeading(Constants.Operation.DELETEDIR);             // *** Delete directory ***
-                        dlgYesNo1.SetLine(1, Constants.Operation.WANTDELETE);
-                        dlgYesNo1.SetLine(2, LowercaseFirst(Constants.Operation.THEDIR) + "\"" + selectedItem.Label + "\"?");                // delete
-                        dlgYesNo1.SetLine(3, Constants.Operation.AFTERDELETE);
-                        dlgYesNo1.DoModal(GUIWindowManager.ActiveWindow);
-                        delete = dlgYesNo1.IsConfirmed;
+                        dlgYesNo = (GUIDialogYesNo)GUIWindowManager.GetWindow((int)GUIWindow.Window.WINDOW_DIALOG_YES_NO);
+                        dlgYesNo.Reset();
+                        dlgYesNo.SetHeading(Constants.Operation.DELETEDIR);             // *** Delete directory ***
+                        dlgYesNo.SetLine(1, Constants.Operation.WANTDELETE);
+                        dlgYesNo.SetLine(2, LowercaseFirst(Constants.Operation.THEDIR) + "\"" + selectedItem.Label + "\"?");                // delete
+                        dlgYesNo.SetLine(3, Constants.Operation.AFTERDELETE);
+                        dlgYesNo.DoModal(GUIWindowManager.ActiveWindow);
+                        delete = dlgYesNo.IsConfirmed;
                     }
 
                     if (delete)
@@ -1070,27 +1070,27 @@ namespace FileExplorer
                 // file selected
                 else
                 {
-                    GUIDialogYesNo dlgYesNo1 = (GUIDialogYesNo)GUIWindowManager.GetWindow((int)GUIWindow.Window.WINDOW_DIALOG_YES_NO);
-                    dlgYesNo1.Reset();
-                    dlgYesNo1.SetHeading(Constants.Operation.DELETEFILE);              // *** Delete file ***
-                    dlgYesNo1.SetLine(1, Constants.Operation.WANTDELETE);
-                    dlgYesNo1.SetLine(2, LowercaseFirst(Constants.Operation.THEFILE) + "\"" + selectedItem.Label + "\"?");                    // delete         
-                    dlgYesNo1.SetLine(3, " ");
-                    dlgYesNo1.DoModal(GUIWindowManager.ActiveWindow);
+                    GUIDialogYesNo dlgYesNo = (GUIDialogYesNo)GUIWindowManager.GetWindow((int)GUIWindow.Window.WINDOW_DIALOG_YES_NO);
+                    dlgYesNo.Reset();
+                    dlgYesNo.SetHeading(Constants.Operation.DELETEFILE);              // *** Delete file ***
+                    dlgYesNo.SetLine(1, Constants.Operation.WANTDELETE);
+                    dlgYesNo.SetLine(2, LowercaseFirst(Constants.Operation.THEFILE) + "\"" + selectedItem.Label + "\"?");                    // delete         
+                    dlgYesNo.SetLine(3, " ");
+                    dlgYesNo.DoModal(GUIWindowManager.ActiveWindow);
 
                     bool delete;
-                    delete = dlgYesNo1.IsConfirmed;
+                    delete = dlgYesNo.IsConfirmed;
 
                     if (delete && !DeleteFilesToTrashcan)
                     {
-                        dlgYesNo1 = (GUIDialogYesNo)GUIWindowManager.GetWindow((int)GUIWindow.Window.WINDOW_DIALOG_YES_NO);
-                        dlgYesNo1.Reset();
-                        dlgYesNo1.SetHeading(Constants.Operation.DELETEFILE);              // *** Delete file ***
-                        dlgYesNo1.SetLine(1, Constants.Operation.WANTDELETE);
-                        dlgYesNo1.SetLine(2, LowercaseFirst(Constants.Operation.THEFILE) + "\"" + selectedItem.Label + "\"?");                    // delete                  
-                        dlgYesNo1.SetLine(3, Constants.Operation.AFTERDELETE);
-                        dlgYesNo1.DoModal(GUIWindowManager.ActiveWindow);
-                        delete = dlgYesNo1.IsConfirmed;
+                        dlgYesNo = (GUIDialogYesNo)GUIWindowManager.GetWindow((int)GUIWindow.Window.WINDOW_DIALOG_YES_NO);
+                        dlgYesNo.Reset();
+                        dlgYesNo.SetHeading(Constants.Operation.DELETEFILE);              // *** Delete file ***
+                        dlgYesNo.SetLine(1, Constants.Operation.WANTDELETE);
+                        dlgYesNo.SetLine(2, LowercaseFirst(Constants.Operation.THEFILE) + "\"" + selectedItem.Label + "\"?");                    // delete                  
+                        dlgYesNo.SetLine(3, Constants.Operation.AFTERDELETE);
+                        dlgYesNo.DoModal(GUIWindowManager.ActiveWindow);
+                        delete = dlgYesNo.IsConfirmed;
                     }
 
                     if (delete)
@@ -2531,14 +2531,14 @@ namespace FileExplorer
 
         private void AddToMPTVSeries()
         {
-            GUIListItem info = GUIControl.GetSelectedListItem(winId, lstId);
+            GUIListItem selectedItem = GUIControl.GetSelectedListItem(winId, lstId);
 
-            if (info.IsFolder)
+            if (selectedItem.IsFolder)
             {
                 WindowPlugins.GUITVSeries.DBImportPath[] paths = WindowPlugins.GUITVSeries.DBImportPath.GetAll();
                 // Comparison is case-insensitive, as Windows paths are. "D:\TV" and "d:\tv" count
                 // as the same import path.
-                if (paths.Select(p => ((DBTable)p)["Path"].ToString().ToLowerInvariant()).Contains(info.Path.ToLowerInvariant()))
+                if (paths.Select(p => ((DBTable)p)["Path"].ToString().ToLowerInvariant()).Contains(selectedItem.Path.ToLowerInvariant()))
                 {
                     GUIDialogNotify dlg = (GUIDialogNotify)GUIWindowManager.GetWindow((int)GUIWindow.Window.WINDOW_DIALOG_NOTIFY);
                     if (null == dlg) return;
@@ -2554,7 +2554,7 @@ namespace FileExplorer
                 WindowPlugins.GUITVSeries.DBImportPath import = new WindowPlugins.GUITVSeries.DBImportPath();
                 ((DBTable)import)["enabled"] = "1";
                 ((DBTable)import)["ID"] = paths.Select(p => int.Parse(((DBTable)p)["ID"].ToString()) + 1).DefaultIfEmpty(0).Max();
-                ((DBTable)import)["Path"] = info.Path;
+                ((DBTable)import)["Path"] = selectedItem.Path;
                 ((DBTable)import).Commit();
 
                 GUIDialogNotify diag = (GUIDialogNotify)GUIWindowManager.GetWindow((int)GUIWindow.Window.WINDOW_DIALOG_NOTIFY);
@@ -2571,14 +2571,14 @@ namespace FileExplorer
 
         private void AddToMovPics()
         {
-            GUIListItem info = GUIControl.GetSelectedListItem(winId, lstId);
+            GUIListItem selectedItem = GUIControl.GetSelectedListItem(winId, lstId);
 
-            if (info.IsFolder)
+            if (selectedItem.IsFolder)
             {
                 List<MediaPortal.Plugins.MovingPictures.Database.DBImportPath> paths = MediaPortal.Plugins.MovingPictures.Database.DBImportPath.GetAllUserDefined();
                 // The existing path check is case-insensitive and only covers user-defined Moving
                 // Pictures import paths.
-                if (paths.Select(p => p.FullPath.ToLowerInvariant()).Contains(info.Path.ToLowerInvariant()))
+                if (paths.Select(p => p.FullPath.ToLowerInvariant()).Contains(selectedItem.Path.ToLowerInvariant()))
                 {
                     GUIDialogNotify dlg = (GUIDialogNotify)GUIWindowManager.GetWindow((int)GUIWindow.Window.WINDOW_DIALOG_NOTIFY);
                     if (null == dlg) return;
@@ -2593,7 +2593,7 @@ namespace FileExplorer
                 MovingPicturesCore.Importer.Stop();
                 // DBImportPath.Get is given the folder path and returns the import path object,
                 // which is then committed as a new import source.
-                MediaPortal.Plugins.MovingPictures.Database.DBImportPath import = MediaPortal.Plugins.MovingPictures.Database.DBImportPath.Get(info.Path);
+                MediaPortal.Plugins.MovingPictures.Database.DBImportPath import = MediaPortal.Plugins.MovingPictures.Database.DBImportPath.Get(selectedItem.Path);
                 ((DatabaseTable)import).Commit();
 
                 GUIDialogNotify diag = (GUIDialogNotify)GUIWindowManager.GetWindow((int)GUIWindow.Window.WINDOW_DIALOG_NOTIFY);
@@ -3122,11 +3122,11 @@ namespace FileExplorer
                 {
                     filter = ext;
                 }
-                ReadDirectories2(path, subfolders, filter);
+                ReadDirectoriesWithFilter(path, subfolders, filter);
             }
         }
 
-        private void ReadDirectories2(string path, bool subfolders, string filter)
+        private void ReadDirectoriesWithFilter(string path, bool subfolders, string filter)
         {
             if (subfolders)
             {
@@ -3153,7 +3153,7 @@ namespace FileExplorer
                         }
                         else
                         {
-                            ReadDirectories2(entry, subfolders, filter);
+                            ReadDirectoriesWithFilter(entry, subfolders, filter);
                         }
                     }
                 }
