@@ -157,8 +157,7 @@ namespace FileExplorer
         {
             drives = new ArrayList();
             Drive d;
-            String[] tempList = Environment.GetLogicalDrives();
-            foreach (string drive in tempList)
+            foreach (string drive in Environment.GetLogicalDrives())
             {
                 d = new Drive();
                 d.Path = drive;
@@ -234,11 +233,11 @@ namespace FileExplorer
 
             // The defaults are taken by position from valueStandards, so that array's order must
             // stay extensions, trashcan, all files, system files, system dirs.
-            showExtensions = (bool)Constants.SetupForm.valueStandards[0];
-            trashcan = (bool)Constants.SetupForm.valueStandards[1];
-            showAllFiles = (bool)Constants.SetupForm.valueStandards[2];
-            showSystemFiles = (bool)Constants.SetupForm.valueStandards[3];
-            showSystemDirs = (bool)Constants.SetupForm.valueStandards[4];
+            showExtensions = Constants.SetupForm.valueStandards[0];
+            trashcan = Constants.SetupForm.valueStandards[1];
+            showAllFiles = Constants.SetupForm.valueStandards[2];
+            showSystemFiles = Constants.SetupForm.valueStandards[3];
+            showSystemDirs = Constants.SetupForm.valueStandards[4];
             SelectionMode = false;
         }
 
@@ -324,7 +323,6 @@ namespace FileExplorer
         private void FillListControl()
         {
             GUIControl.ClearControl(winId, lstId);
-            string check = MediaPortal.Util.Utils.RemoveTrailingSlash(currentPath);
             // Add a virtual directory, simulates the operating system
             if (!currentPath.Equals(currentDrive))
             {
@@ -389,10 +387,8 @@ namespace FileExplorer
             }
 
             // Set current directory                
-            String tempPath = String.Empty;
-            tempPath += currentPath;
-            SetFileExplorerProperty("CurrentDir", tempPath);
-            GUIControl.SetControlLabel(winId, lblDirId, tempPath);
+            SetFileExplorerProperty("CurrentDir", currentPath);
+            GUIControl.SetControlLabel(winId, lblDirId, currentPath);
         }
 
         /// <summary>
@@ -1040,9 +1036,7 @@ namespace FileExplorer
                     dlgYesNo.SetLine(3, " ");
                     dlgYesNo.DoModal(GUIWindowManager.ActiveWindow);
 
-                    bool delete;
-
-                    delete = dlgYesNo.IsConfirmed;
+                    bool delete = dlgYesNo.IsConfirmed;
 
                     // Permanent deletion (no recycle bin) asks a second time, with an extra
                     // warning line, before anything is removed.
@@ -1078,8 +1072,7 @@ namespace FileExplorer
                     dlgYesNo.SetLine(3, " ");
                     dlgYesNo.DoModal(GUIWindowManager.ActiveWindow);
 
-                    bool delete;
-                    delete = dlgYesNo.IsConfirmed;
+                    bool delete = dlgYesNo.IsConfirmed;
 
                     if (delete && !DeleteFilesToTrashcan)
                     {
@@ -2976,8 +2969,7 @@ namespace FileExplorer
 
             if (hidden == false && compressed == false && systemfile == false && readOnly == false)
             {
-                a |= System.IO.FileAttributes.Normal;
-                return a;
+                return System.IO.FileAttributes.Normal;
             }
 
             if (hidden) a |= System.IO.FileAttributes.Hidden;
@@ -3005,9 +2997,7 @@ namespace FileExplorer
             // when all three flags are false it is returned on its own and never combined.
             if (hidden == false && systemfile == false && readOnly == false)
             {
-
-                a = FILE_ATTRIBUTE_NORMAL;
-                return a;
+                return FILE_ATTRIBUTE_NORMAL;
             }
 
             // The first flag assigns instead of OR-ing, which works because a is still 0 here. For
@@ -3035,8 +3025,7 @@ namespace FileExplorer
             if (pos == -1)
                 return filePath;
 
-            string filename = filePath.Substring(pos + 1);
-            return filename;
+            return filePath.Substring(pos + 1);
         }
 
         /// <summary>

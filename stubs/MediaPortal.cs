@@ -686,11 +686,6 @@ namespace MediaPortal.Util
             return (int)new DriveInfo(drive).DriveType;
         }
 
-        public static string RemoveTrailingSlash(string path)
-        {
-            return path.TrimEnd('\\', '/');
-        }
-
         public static void SetDefaultIcons(GUIListItem item)
         {
             // Icons are the renderer's, and the stand-in draws none.
