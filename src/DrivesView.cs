@@ -200,11 +200,11 @@ namespace FileExplorer
 
             if (lstId == Constants.ControlIDs.LISTBOX_LEFT)
             {
-                tempPath = xml.ReadXmlConfig("File Explorer", "explorer", Constants.SetupForm.DEFAULTFOLDERLEFT, string.Empty);
+                tempPath = xml.ReadXmlConfig(Constants.XmlProfile.SECTION, Constants.XmlProfile.ENTRY, Constants.SetupForm.DEFAULTFOLDERLEFT, string.Empty);
             }
             else
             {
-                tempPath = xml.ReadXmlConfig("File Explorer", "explorer", Constants.SetupForm.DEFAULTFOLDERRIGHT, string.Empty);
+                tempPath = xml.ReadXmlConfig(Constants.XmlProfile.SECTION, Constants.XmlProfile.ENTRY, Constants.SetupForm.DEFAULTFOLDERRIGHT, string.Empty);
             }
             // An empty config value keeps the fixed-drive default set above.
             if (tempPath != string.Empty)

@@ -229,9 +229,9 @@ namespace FileExplorer
 		protected GUIButtonControl btnMenuLeft;
 		[SkinControlAttribute(2)]
 		protected GUIButtonControl btnMenuRight;
-		[SkinControlAttribute(3)]
+		[SkinControlAttribute(Constants.ControlIDs.LISTBOX_LEFT)]
 		protected GUIListControl lstLeft;
-		[SkinControlAttribute(4)]
+		[SkinControlAttribute(Constants.ControlIDs.LISTBOX_RIGHT)]
 		protected GUIListControl lstRight;
 
 		private int lblLeftID = 6; // left label
