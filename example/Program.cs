@@ -1,6 +1,6 @@
 // Example: does MediaPortal's part for the File Explorer plugin, through the stand-in in stubs/.
 // It loads FileExplorer.dll as MediaPortal's plugin loader does, opens the File Explorer window
-// and hands it the commands typed on standard input, one a line (see shared/HOST.md):
+// and hands it the commands typed on standard input, one a line (see the README):
 // up, down, left, right, ok, o (the pane's menu), back, open, quit.
 using System;
 using System.Collections.Generic;

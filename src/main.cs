@@ -236,8 +236,8 @@ namespace FileExplorer
 
 		private int lblLeftID = 6; // left label
 		private int lblRightID = 7; // right label
-		private int lblDirLeftID = 9; // left label
-		private int lblDirRightID = 10; // right label
+		private int lblDirLeftID = 9; // left folder label
+		private int lblDirRightID = 10; // right folder label
 
 		/// <summary>
 		/// Static so the folders survive the window object being left and reopened; they are

@@ -1,7 +1,7 @@
 // Stand-in for MediaPortal, the host program that loads File Explorer. A whole media center is not
 // rebuilt: these are the members the plugin and the example host call, kept plain. Windows are
 // built from the skin's control list, printed as text, and the user's answers to dialogs are read
-// from standard input (see shared/HOST.md).
+// from standard input (see the README).
 using System;
 using System.Collections;
 using System.Collections.Generic;
